@@ -151,7 +151,7 @@ public class universo : MonoBehaviour
 		// The fade is per frame, not per second. From alpha 1 it takes about 67 frames.
 		updColor.a = updColor.a - 0.015f;
 		dodge.color = updColor;
-		if (updColor.a == 0f) {
+		if (updColor.a <= 0f) {
 			dodge.gameObject.SetActive (false);
 		}
 		// Enemies first spawn 3 seconds after play is pressed. Clearing llamado makes this fire
