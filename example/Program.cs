@@ -94,10 +94,8 @@ public static class Game
 			case "tap":
 				Camera c = Camera.main;
 				float unit = 2 * c.orthographicSize / c.pixelHeight;
-				Vector3 at = words.Length > 2
-					? new Vector2(float.Parse(words[1]), float.Parse(words[2]))
-					: new Vector2((Find(words[1]).transform.position.x - c.transform.position.x) / unit + c.pixelWidth / 2f, (Find(words[1]).transform.position.y - c.transform.position.y) / unit + c.pixelHeight / 2f);
-				Input.mousePosition = at;
+				Vector3 at = words.Length > 2 ? new Vector2(float.Parse(words[1]), float.Parse(words[2])) : Find(words[1]).transform.position - c.transform.position;
+				Input.mousePosition = words.Length > 2 ? at : new Vector2(at.x / unit + c.pixelWidth / 2f, at.y / unit + c.pixelHeight / 2f);
 				Input.mouseUp = true;
 				Host.Frame(1f / 60);
 				break;
@@ -114,5 +112,5 @@ public static class Game
 	}
 
 	public static string Screen() => string.Join(" | ", GameObject.scene.Where(g => g.activeSelf).Select(g =>
-		g.name + (g.GetComponent<SpriteRenderer>()?.sprite == null ? "" : "=" + g.GetComponent<SpriteRenderer>().sprite.name) + " " + (Vector2)g.transform.position));
+		g.name + (g.GetComponent<SpriteRenderer>()?.sprite is Sprite s ? "=" + s.name : "") + " " + (Vector2)g.transform.position));
 }
