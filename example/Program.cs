@@ -92,10 +92,14 @@ public static class Game
 				}
 				break;
 			case "tap":
-				Camera c = Camera.main;
-				float unit = 2 * c.orthographicSize / c.pixelHeight;
-				Vector3 at = words.Length > 2 ? new Vector2(float.Parse(words[1]), float.Parse(words[2])) : Find(words[1]).transform.position - c.transform.position;
-				Input.mousePosition = words.Length > 2 ? at : new Vector2(at.x / unit + c.pixelWidth / 2f, at.y / unit + c.pixelHeight / 2f);
+				if (words.Length > 2) {
+					Input.mousePosition = new Vector2(float.Parse(words[1]), float.Parse(words[2]));
+				} else {
+					Camera c = Camera.main;
+					float unit = 2 * c.orthographicSize / c.pixelHeight;
+					Vector3 at = Find(words[1]).transform.position - c.transform.position;
+					Input.mousePosition = new Vector2(at.x / unit + c.pixelWidth / 2f, at.y / unit + c.pixelHeight / 2f);
+				}
 				Input.mouseUp = true;
 				Host.Frame(1f / 60);
 				break;
