@@ -241,6 +241,7 @@ public class universo : MonoBehaviour
 				// next frame goes to the menu input branch.
 				jugando = false;
 				gameover.gameObject.SetActive (true);
+				centena.gameObject.SetActive (false);
 				decena.gameObject.SetActive (false);
 				unidad.gameObject.SetActive (false);
 				gameOver = false;
@@ -321,6 +322,7 @@ public class universo : MonoBehaviour
 							home.parent.FindChild("boton_play_gameover").gameObject.SetActive(false);
 							home.parent.FindChild("boton_play").gameObject.SetActive(true);
 							home.parent.FindChild("boton_home").gameObject.SetActive(false);
+							home.parent.FindChild("boton_leaderboard_gameover").gameObject.SetActive(false);
 							home.parent.FindChild("boton_leaderboard").gameObject.SetActive(true);
 							home.position = home_original_position;
 							displayHome = true;

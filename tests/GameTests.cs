@@ -121,6 +121,8 @@ public class GameTests
 		Game.Run("wait 0.02");
 		Assert.Equal("dos siete cuatro", Sprites("centena decena unidad"));
 		Assert.True(Shown("centena"));
+		GameOver(274);
+		Assert.True(Hidden("centena"));
 	}
 
 	[Fact]
