@@ -105,7 +105,7 @@ public class GameTests
 		Assert.True(game.eddie.GetComponent<CircleCollider2D>().enabled);
 		Assert.True(Hidden("home gameover boton_play boton_play_gameover boton_home boton_leaderboard boton_leaderboard_gameover"));
 		Assert.True(Shown("decena unidad"));
-		Assert.Equal(2.4f * 2.03f, universo.speed);
+		Assert.Equal(2.4f * universo.conversor, universo.speed);
 		Assert.Contains("sound played", output.ToString());
 	}
 
@@ -200,7 +200,7 @@ public class GameTests
 		Assert.True(Shown("home boton_play boton_leaderboard centenaHome decenaHome unidadHome"));
 		Assert.Equal("dosA sieteA cuatroA", Sprites("centenaHome decenaHome unidadHome"));
 		Assert.Equal(10f, game.home.localPosition.y);
-		Assert.Equal(2.4f * 2.03f, universo.speed);
+		Assert.Equal(2.4f * universo.conversor, universo.speed);
 		Game.Run("wait 1");
 		Assert.Equal(0f, game.home.localPosition.y);
 	}
